@@ -130,10 +130,8 @@ public class FSM : MonoBehaviour {
         // Every 5 seconds a new search target is picked within 15 units of the player, and timer
         // counts these picks; after more than 5 picks Search gives up and switches to Patrol.
         if (Time.time - timeCheck > 5) {
-            // Assigning to a Vector2 drops z, so search.y holds the world y and the target's z
-            // comes from it.
-            Vector2 search = Player.transform.position + (Random.insideUnitSphere * 15);
-            target = new Vector3(search.x, target.y, search.y);            
+            Vector3 search = Player.transform.position + (Random.insideUnitSphere * 15);
+            target = new Vector3(search.x, target.y, search.z);            
             timeCheck = Time.time;
             timer++;
         }
@@ -214,9 +212,7 @@ public class FSM : MonoBehaviour {
                 idling = true;
                 speed = 0;
                 fleeing = true;
-                // LookRotation receives the player's world position, not a direction from the
-                // enemy to the player.
-                Quaternion lookAtRotation = Quaternion.LookRotation(Player.transform.position) ;
+                Quaternion lookAtRotation = Quaternion.LookRotation(Player.transform.position - transform.position) ;
                 transform.rotation = Quaternion.Slerp (transform.rotation, lookAtRotation, Time.deltaTime * 5);
             }
 
