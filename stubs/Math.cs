@@ -65,8 +65,15 @@ namespace UnityEngine {
 		public Vector3 eulerAngles {
 			get {
 				Vector3 f = this * Vector3.forward, r = this * new Vector3(1, 0, 0), u = this * Vector3.up;
-				return new Vector3(Degrees(Math.Asin(Math.Clamp(-f.y, -1, 1))), Degrees(Math.Atan2(f.x, f.z)), Degrees(Math.Atan2(r.y, u.y)));
+				Vector3 angles = Facing(f);
+				angles.z = Degrees(Math.Atan2(r.y, u.y));
+				return angles;
 			}
+		}
+
+		// the x and y angles that turn forward onto the unit direction f
+		static Vector3 Facing (Vector3 f) {
+			return new Vector3(Degrees(Math.Asin(Math.Clamp(-f.y, -1, 1))), Degrees(Math.Atan2(f.x, f.z)), 0);
 		}
 
 		static float Degrees (double radians) {
@@ -79,7 +86,8 @@ namespace UnityEngine {
 				return identity;
 			}
 			Vector3 f = forward / forward.magnitude;
-			return Euler(Degrees(Math.Asin(Math.Clamp(-f.y, -1, 1))), Degrees(Math.Atan2(f.x, f.z)), 0);
+			Vector3 angles = Facing(f);
+			return Euler(angles.x, angles.y, 0);
 		}
 
 		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) {

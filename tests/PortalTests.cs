@@ -10,10 +10,6 @@ public class PortalTests {
 		return portal;
 	}
 
-	void Aim (float yaw) {
-		s.gun.transform.rotation = Quaternion.Euler(0, yaw, 0);
-	}
-
 	[Fact]
 	public void GunPlacesTheEntryThenTheExitOnFinishAndAClickAfterReleaseRemovesBoth () {
 		LineRenderer tracer = s.gun.GetComponent<LineRenderer>();
@@ -29,7 +25,7 @@ public class PortalTests {
 		Assert.Equal(s.emptyPortalTex, portalIn.renderer.material.mainTexture);
 		Assert.True(s.playerControl.animation.IsPlaying("shot"));
 		Assert.Equal(1, tracer.startColor.r);
-		Aim(100);
+		s.gun.transform.rotation = Quaternion.Euler(0, 100, 0);
 		s.Click();
 		Assert.NotNull(GameObject.Find("portalOut"));
 		Assert.Equal(s.activePortalTex, portalIn.renderer.material.mainTexture);
