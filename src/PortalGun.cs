@@ -79,9 +79,9 @@ public class PortalGun : MonoBehaviour {
 		
 		ray = new Ray(rayStart, forward);
 		
-		// With no hit at any range, both tracer points collapse to the muzzle, which hides the
+		// With no hit within 20 units, both tracer points collapse to the muzzle, which hides the
 		// line.
-		if(Physics.Raycast(ray, out hit) == false)
+		if(Physics.Raycast(ray, out hit, 20) == false)
 		{
 			ptrGlobalVarsScript.canUsePortalGun = false;
 			lr.SetPosition(0, rayStart);

@@ -43,9 +43,13 @@ public class PortalTests {
 		Assert.False(s.globalVars.canUsePortalGun);
 		Assert.Equal(s.gun.transform.Find("portalGun").position, s.gun.GetComponent<LineRenderer>().GetPosition(1));
 		s.wall.tag = "Finish";
+		s.Play(0.02f);
+		Assert.True(s.globalVars.canUsePortalGun);
 		s.wall.transform.position = new Vector3(2, 2, 0);
 		s.Click();
 		Assert.Null(GameObject.Find("portalIn"));
+		Assert.False(s.globalVars.canUsePortalGun);
+		Assert.Equal(s.gun.transform.Find("portalGun").position, s.gun.GetComponent<LineRenderer>().GetPosition(1));
 		s.globalVars.usingPortalGun = false;
 		s.Play(0.02f);
 		Assert.False(s.gun.GetComponent<Light>().enabled);
