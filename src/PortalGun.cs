@@ -89,7 +89,7 @@ public class PortalGun : MonoBehaviour {
 		}
 	
 		// Only surfaces within 20 units can be aimed at.
-		if(Physics.Raycast(ray, out hit, 20))
+		else
 		{
 			if(portalInCreated == false)
 			{
