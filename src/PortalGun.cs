@@ -85,7 +85,7 @@ public class PortalGun : MonoBehaviour {
 		{
 			ptrGlobalVarsScript.canUsePortalGun = false;
 			lr.SetPosition(0, rayStart);
-			lr.SetPosition(1, rayStart);;
+			lr.SetPosition(1, rayStart);
 		}
 	
 		// Only surfaces within 20 units can be aimed at.
