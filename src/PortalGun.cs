@@ -75,9 +75,7 @@ public class PortalGun : MonoBehaviour {
 	{
 		rayStart = GunTip.transform.position;
 		
-		Vector3 forward = transform.forward;
-		
-		ray = new Ray(rayStart, forward);
+		ray = new Ray(rayStart, transform.forward);
 		
 		// With no hit within 20 units, both tracer points collapse to the muzzle, which hides the
 		// line.

@@ -11,7 +11,7 @@ public class ResulutionHelper : MonoBehaviour {
 	
 		// Landscape scales against 480x320 and portrait against 320x480; for example, 960x640
 		// gives both factors 2.
-		if((float)Screen.width/(float)Screen.height > 1)
+		if((float)Screen.width/Screen.height > 1)
 		{
 			widthFactor = Screen.width / 480.0f;
 			heightFactor = Screen.height / 320.0f;
@@ -34,8 +34,6 @@ public class ResulutionHelper : MonoBehaviour {
 	// we can set this rect in any ui gui script easily.
 	public Rect SetResulution(Rect rect)
 	{
-		rect = new Rect(rect.x * widthFactor, rect.y * heightFactor, rect.width * widthFactor, rect.height * heightFactor);
-		
-		return rect;
+		return new Rect(rect.x * widthFactor, rect.y * heightFactor, rect.width * widthFactor, rect.height * heightFactor);
 	}
 }
